@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LootTable : MonoBehaviour
+{
+    [SerializeField] private List<Item> Items;
+    [SerializeField] private List<float> DropChance;
+    public int MaxItemDrop;
+
+    /// <summary>
+    /// Chances act as cumulative bands over a 0–101 roll. With chances 50 and 30, a roll of 65
+    /// misses the first band, becomes 15, and returns Items[1].
+    /// </summary>
+    public Item RollForItem()
+    {
+        float Item = Random.Range(0f, 101f);
+
+        if (Items.Count > 0 && Item <= DropChance[0])
+            return Items[0];
+
+        Item -= DropChance[0];
+
+        if (Items.Count >= 1 && Item <= DropChance[1])
+            return Items[1];
+
+        Item -= DropChance[1];
+
+        if (Items.Count >= 2 && Item <= DropChance[2])
+
+            return Items[2];
+
+        Item -= DropChance[2];
+
+        if (Items.Count >= 3 && Item <= DropChance[3])
+            return Items[3];
+
+        Item -= DropChance[3];
+
+        if (Items.Count >= 4 && Item <= DropChance[4])
+            return Items[4];
+
+
+        Debug.LogError("Roll Error: No Items Dropped");
+
+
+        return null;
+    }
+
+    public void DropItem()
+    {
+        GameObject item = Instantiate(GameManager.GM.LootInstance, transform.position, Quaternion.identity);
+
+        // Integer Range excludes its upper bound, so MaxItemDrop 3 gives 0, 1 or 2 rolls.
+        int numItems = Random.Range(0, MaxItemDrop);
+
+        for (int i = 0; i < numItems; i++)
+        {
+            item.GetComponent<LootBag>().AddItem(RollForItem());
+        }
+
+        // Rolls that drop nothing return null. Stripping them lets the empty check below see only
+        // real items.
+        item.GetComponent<LootBag>().Items.RemoveAll(delegate (Item Item) { return Item == null; });
+
+        for (int j = 0; j < Items.Count; j++)
+        {
+            if (Items[j] == null)
+            {
+                Items.Remove(Items[j]);
+            }
+        }
+
+        if (item.GetComponent<LootBag>().Items.Count == 0)
+        {
+            Destroy(item.gameObject);
+        }
+    }
+}
