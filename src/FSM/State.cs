@@ -1,0 +1,7 @@
+namespace FSM
+{
+    public abstract class State<T>
+    {
+        public abstract void UpdateState(T owner);
+    }
+}
