@@ -20,23 +20,23 @@ public class LootTable : MonoBehaviour
 
         Item -= DropChance[0];
 
-        if (Items.Count >= 1 && Item <= DropChance[1])
+        if (Items.Count > 1 && Item <= DropChance[1])
             return Items[1];
 
         Item -= DropChance[1];
 
-        if (Items.Count >= 2 && Item <= DropChance[2])
+        if (Items.Count > 2 && Item <= DropChance[2])
 
             return Items[2];
 
         Item -= DropChance[2];
 
-        if (Items.Count >= 3 && Item <= DropChance[3])
+        if (Items.Count > 3 && Item <= DropChance[3])
             return Items[3];
 
         Item -= DropChance[3];
 
-        if (Items.Count >= 4 && Item <= DropChance[4])
+        if (Items.Count > 4 && Item <= DropChance[4])
             return Items[4];
 
 
@@ -50,8 +50,8 @@ public class LootTable : MonoBehaviour
     {
         GameObject item = Instantiate(GameManager.GM.LootInstance, transform.position, Quaternion.identity);
 
-        // Integer Range excludes its upper bound, so MaxItemDrop 3 gives 0, 1 or 2 rolls.
-        int numItems = Random.Range(0, MaxItemDrop);
+        // Integer Range excludes its upper bound, so MaxItemDrop 3 gives 0, 1, 2 or 3 rolls.
+        int numItems = Random.Range(0, MaxItemDrop + 1);
 
         for (int i = 0; i < numItems; i++)
         {

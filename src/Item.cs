@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// An item asset
+public class Item : ScriptableObject
+{
+}
