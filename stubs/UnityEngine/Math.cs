@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             Vector3 d = target - current;
             float length = d.magnitude;
-            return length <= maxDistanceDelta || length == 0 ? target : current + d / length * maxDistanceDelta;
+            return length <= maxDistanceDelta ? target : current + d / length * maxDistanceDelta;
         }
 
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
@@ -78,7 +78,7 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (max - min) * random.Next(0x1000001) / 0x1000000;
 
         // max never comes up.
-        public static int Range(int min, int max) => min < max ? random.Next(min, max) : min;
+        public static int Range(int min, int max) => random.Next(min, max);
 
         // A point in the circle of radius 1, each as likely as any other.
         public static Vector2 insideUnitCircle
