@@ -153,7 +153,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = dt;
             Time.time += dt;
-            var scripts = scene.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            var scripts = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (var script in scripts)
                 if (started.Add(script))
                     script.Call("Start");
