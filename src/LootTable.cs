@@ -18,23 +18,23 @@ public class LootTable : MonoBehaviour
         if (Items.Count > 0 && Item <= DropChance[0])
             return Items[0];
 
-        Item -= DropChance[0];
+        Item -= Items.Count > 0 ? DropChance[0] : 0;
 
         if (Items.Count > 1 && Item <= DropChance[1])
             return Items[1];
 
-        Item -= DropChance[1];
+        Item -= Items.Count > 1 ? DropChance[1] : 0;
 
         if (Items.Count > 2 && Item <= DropChance[2])
 
             return Items[2];
 
-        Item -= DropChance[2];
+        Item -= Items.Count > 2 ? DropChance[2] : 0;
 
         if (Items.Count > 3 && Item <= DropChance[3])
             return Items[3];
 
-        Item -= DropChance[3];
+        Item -= Items.Count > 3 ? DropChance[3] : 0;
 
         if (Items.Count > 4 && Item <= DropChance[4])
             return Items[4];
@@ -66,7 +66,8 @@ public class LootTable : MonoBehaviour
         {
             if (Items[j] == null)
             {
-                Items.Remove(Items[j]);
+                Items.RemoveAt(j);
+                DropChance.RemoveAt(j--);
             }
         }
 

@@ -103,6 +103,7 @@ public class LootTests : SceneTest
         Assert.Equal(new HashSet<Item> { sword, shield }, rolled);
 
         Assert.Null(Table(new List<Item> { sword }, 0, 101, 0, 0, 0).RollForItem());
+        Assert.Null(Table(new List<Item> { sword }, 0).RollForItem());
         Assert.Null(Table(new List<Item> { sword, shield }, 0, 0, 0, 0, 0).RollForItem());
     }
 }
