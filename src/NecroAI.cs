@@ -198,7 +198,7 @@ public class NecroAI : MonoBehaviour
             // y position ---- cos
             float bulDirY = cameraPos.y + Mathf.Cos(((angle) * Mathf.PI) / 180) * 1;
             // Get x and y position based on angle
-            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, 0);
+            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, cameraPos.z);
             // create the normali for the enemy bullet
             Vector3 bulDir = (bulMoveVector - cameraPos).normalized * 20;
             GameObject bul = Instantiate(Shot, cameraPos, Quaternion.identity);
@@ -230,7 +230,7 @@ public class NecroAI : MonoBehaviour
             // y position ---- cos
             float bulDirY = cameraPos.y + Mathf.Cos(((angle) * Mathf.PI) / 180) * 1;
             // Get x and y position based on angle
-            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, 0);
+            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, cameraPos.z);
             // create the normali for the enemy bullet
             Vector3 bulDir = (bulMoveVector - cameraPos).normalized * 20;
             GameObject bul = Instantiate(Shot, cameraPos, Quaternion.identity);

@@ -37,12 +37,14 @@ public class EnemyTests : SceneTest
     [Fact]
     public void Burst_shots_fan_about_the_player_and_fly_by_their_velocity()
     {
-        var slime = At("Slime", 0, 0).AddComponent<AI>();
+        var slime = At("Slime", 0, 10).AddComponent<AI>();
         (slime.Shot, slime.Burst, slime.MinDist, slime.shotSpeed, slime.GoblinAttackSpeed) = (shot, true, 2, 4, 1);
-        player.transform.position = new Vector3(3, 0, 3);
+        player.transform.position = new Vector3(3, 0, 13);
         Run(2 * dt);
         var shots = ShotsOf(slime);
         Assert.Equal(new[] { 15f, 45f, 75f }, shots.Select(s => (float)System.Math.Round(Heading(s.velocity))).OrderBy(a => a));
+        // The speed is the same wherever the slime stands.
+        Assert.All(shots, s => Assert.Equal(40, s.velocity.magnitude, 3));
         Vector3 before = shots[0].transform.position;
         Engine.Frame(dt);
         AssertNear(before + shots[0].velocity * dt, shots[0].transform.position);
@@ -53,12 +55,17 @@ public class EnemyTests : SceneTest
     {
         var minion = Engine.Prefab("Minion");
         minion.AddComponent<AI>().Shot = shot;
-        var necro = At("Necromancer", 0, 0).AddComponent<NecroAI>();
+        var necro = At("Necromancer", 0, 10).AddComponent<NecroAI>();
         (necro.Shot, necro.circleShot, necro.Minion, necro.range, necro.MinDist, necro.GoblinAttackSpeed) = (shot, true, minion, 3, 2, 1);
-        player.transform.position = new Vector3(0, 0, 4);
+        var burster = At("Necromancer", 3, 14).AddComponent<NecroAI>();
+        (burster.Shot, burster.Burst, burster.MinDist, burster.GoblinAttackSpeed) = (shot, true, 2, 1);
+        player.transform.position = new Vector3(0, 0, 14);
         Run(2 * dt);
         Assert.Equal(1, necro.state);
         Assert.Equal(Enumerable.Range(0, 8).Select(i => i * 45f), ShotsOf(necro).Select(s => (float)System.Math.Round((Heading(s.velocity) + 360) % 360)).OrderBy(a => a));
+        // Circle and burst shots fly at the same speed wherever the necromancer stands.
+        Assert.Equal(3, ShotsOf(burster).Length);
+        Assert.All(ShotsOf(necro).Concat(ShotsOf(burster)), s => Assert.Equal(20, s.velocity.magnitude, 3));
 
         player.transform.position = new Vector3(0, 0, 30);
         Run(2);
