@@ -206,7 +206,7 @@ public class AI : MonoBehaviour
         }
     }
 
-    public void Parol()
+    public void Patrol()
     {
         if (timeTilNextMove >= 0)
         {

@@ -243,7 +243,7 @@ public class NecroAI : MonoBehaviour
         }
     }
 
-    public void Parol()
+    public void Patrol()
     {
         if (timeTilNextMove >= 0)
         {

@@ -11,7 +11,7 @@ namespace Plugins
             if (owner.state == 1)
                 owner.stateMachine.ChangeState(SlimeAttack.Instance);
             else
-                owner.Parol();
+                owner.Patrol();
         }
     }
 
