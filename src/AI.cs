@@ -100,7 +100,7 @@ public class AI : MonoBehaviour
         }
     }
 
-    public IEnumerator PluleMovementPlayer()
+    public IEnumerator PulseMovementPlayer()
     {
 
         if (pulse <= 0)
@@ -118,7 +118,7 @@ public class AI : MonoBehaviour
 
     public void startCoroutine()
     {
-        StartCoroutine(PluleMovementPlayer());
+        StartCoroutine(PulseMovementPlayer());
     }
 
     public void shoot()

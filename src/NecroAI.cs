@@ -109,7 +109,7 @@ public class NecroAI : MonoBehaviour
         }
     }
 
-    public IEnumerator PluleMovementPlayer()
+    public IEnumerator PulseMovementPlayer()
     {
 
         if (pulse <= 0)
@@ -127,7 +127,7 @@ public class NecroAI : MonoBehaviour
 
     public void startCoroutine()
     {
-        StartCoroutine(PluleMovementPlayer());
+        StartCoroutine(PulseMovementPlayer());
     }
 
     public void shoot()
