@@ -129,7 +129,7 @@ public class OrcAI : MonoBehaviour
         shotIns.GetComponent<Rigidbody>().velocity = (GameManager.PlayerInstance.transform.position - this.transform.position).normalized * shotSpeed;
     }
 
-    void instatiateShot(float offset)
+    void instantiateShot(float offset)
     {
         GameObject shotIns = Instantiate(Shot, this.transform.position, this.transform.rotation * Quaternion.Euler(0.0f, offset, 0.0f));
         shotIns.GetComponent<SpriteRenderer>().sprite = shotSprite;

@@ -16,7 +16,7 @@ public class TestScript : MonoBehaviour
         attackTime -= Time.deltaTime;
     }
 
-    void instatiateShot(float offset)
+    void instantiateShot(float offset)
     {
         GameObject shotIns = Instantiate(Shot, this.transform.position, this.transform.rotation * Quaternion.Euler(0.0f, offset, 0.0f));
         shotIns.transform.Rotate(new Vector3(-90, 0, -90));
@@ -26,7 +26,7 @@ public class TestScript : MonoBehaviour
     {
         if (attackTime <= 0)
         {
-            instatiateShot(180);
+            instantiateShot(180);
             attackTime = attackSpeed;
 
         }
