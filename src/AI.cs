@@ -151,21 +151,21 @@ public class AI : MonoBehaviour
         float angleStep = 360f / numOfProjectiles; // make circle 360;
         float angle = 0f;
         // Own position
-        Vector3 cameraPos = transform.position;
+        Vector3 ownPos = transform.position;
 
         for (int i = 0; i <= numOfProjectiles - 1; i++)
         {
             // Point on the circle for this shot
             // offset starting position for bullets
             // x position ---- sine is Get the waveform of sine and cos;
-            float bulDirX = cameraPos.x + Mathf.Sin(((angle) * Mathf.PI) / 180) * 1;
+            float bulDirX = ownPos.x + Mathf.Sin(((angle) * Mathf.PI) / 180) * 1;
             // y position ---- cos
-            float bulDirY = cameraPos.y + Mathf.Cos(((angle) * Mathf.PI) / 180) * 1;
+            float bulDirY = ownPos.y + Mathf.Cos(((angle) * Mathf.PI) / 180) * 1;
             // Get x and y position based on angle
-            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, cameraPos.z);
+            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, ownPos.z);
             // create the normali for the enemy bullet
-            Vector3 bulDir = (bulMoveVector - cameraPos).normalized * 20;
-            GameObject bul = Instantiate(Shot, cameraPos, Quaternion.identity);
+            Vector3 bulDir = (bulMoveVector - ownPos).normalized * 20;
+            GameObject bul = Instantiate(Shot, ownPos, Quaternion.identity);
             bul.GetComponent<EnemyShot>().owner = this.gameObject;
             bul.GetComponent<Rigidbody>().velocity = new Vector3(bulDir.x, 0, bulDir.y);
             bul.transform.rotation = Quaternion.Euler(-90, angle, 90);
@@ -183,20 +183,20 @@ public class AI : MonoBehaviour
         float angle = Mathf.Atan2(from.x, from.z) * Mathf.Rad2Deg - angleOffset;
         Debug.Log(angle);
         // Own position
-        Vector3 cameraPos = transform.position;
+        Vector3 ownPos = transform.position;
         for (int i = 0; i <= numOfProjectiles - 1; i++)
         {
             // Point on the circle for this shot
             // offset starting position for bullets
             // x position 
-            float bulDirX = cameraPos.x + Mathf.Sin(((angle) * Mathf.PI) / 180) * 1;
+            float bulDirX = ownPos.x + Mathf.Sin(((angle) * Mathf.PI) / 180) * 1;
             // y position 
-            float bulDirY = cameraPos.y + Mathf.Cos(((angle) * Mathf.PI) / 180) * 1;
+            float bulDirY = ownPos.y + Mathf.Cos(((angle) * Mathf.PI) / 180) * 1;
             // Get x and y position based on angle
-            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, cameraPos.z);
+            Vector3 bulMoveVector = new Vector3(bulDirX, bulDirY, ownPos.z);
             // create the normali for the enemy bullet
-            Vector3 bulDir = (bulMoveVector - cameraPos).normalized * 20;
-            GameObject bul = Instantiate(Shot, cameraPos, Quaternion.identity);
+            Vector3 bulDir = (bulMoveVector - ownPos).normalized * 20;
+            GameObject bul = Instantiate(Shot, ownPos, Quaternion.identity);
             bul.GetComponent<EnemyShot>().owner = this.gameObject;
             bul.GetComponent<EnemyShot>().speed = (int)shotSpeed;
             bul.GetComponent<EnemyShot>().velocity = new Vector3(bulDir.x * shotSpeed / 2, 0, bulDir.y * shotSpeed / 2);
