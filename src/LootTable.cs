@@ -13,30 +13,30 @@ public class LootTable : MonoBehaviour
     /// </summary>
     public Item RollForItem()
     {
-        float Item = Random.Range(0f, 101f);
+        float roll = Random.Range(0f, 101f);
 
-        if (Items.Count > 0 && Item <= DropChance[0])
+        if (Items.Count > 0 && roll <= DropChance[0])
             return Items[0];
 
-        Item -= Items.Count > 0 ? DropChance[0] : 0;
+        roll -= Items.Count > 0 ? DropChance[0] : 0;
 
-        if (Items.Count > 1 && Item <= DropChance[1])
+        if (Items.Count > 1 && roll <= DropChance[1])
             return Items[1];
 
-        Item -= Items.Count > 1 ? DropChance[1] : 0;
+        roll -= Items.Count > 1 ? DropChance[1] : 0;
 
-        if (Items.Count > 2 && Item <= DropChance[2])
+        if (Items.Count > 2 && roll <= DropChance[2])
 
             return Items[2];
 
-        Item -= Items.Count > 2 ? DropChance[2] : 0;
+        roll -= Items.Count > 2 ? DropChance[2] : 0;
 
-        if (Items.Count > 3 && Item <= DropChance[3])
+        if (Items.Count > 3 && roll <= DropChance[3])
             return Items[3];
 
-        Item -= Items.Count > 3 ? DropChance[3] : 0;
+        roll -= Items.Count > 3 ? DropChance[3] : 0;
 
-        if (Items.Count > 4 && Item <= DropChance[4])
+        if (Items.Count > 4 && roll <= DropChance[4])
             return Items[4];
 
 
